@@ -1,0 +1,71 @@
+using PelbeFen;
+
+namespace PelbeFen {
+    class JsonHelper
+    {
+        FileHelper _fileHelper = new FileHelper();
+        TortaliaHelper _gHelper = new TortaliaHelper();
+        TortaliaSettings _settings = new TortaliaSettings();
+
+        public string GenerateProjectCreationQuery(string projectName, string src, string trg, string Engine, string Group)
+        {
+            //Check to see if its a stock engine or private
+            bool engineStock;
+            int p;
+            // A number is taken as a stock engine id and written unquoted; any other value is
+            // written as a JSON string.
+            engineStock = int.TryParse(Engine, out p);
+
+            // The JSON is built by hand; no value is escaped, so a quote or backslash in any
+            // argument makes the text invalid.
+            string jsonText = "{";
+            //Engine id
+            if (engineStock)
+                jsonText += "\"engine\":" + Engine + ",";
+            else
+                jsonText += "\"engine\":\"" + Engine + "\",";
+
+            //Group ID or Stock engines
+            jsonText += "\"group\":" + Group + ",";
+
+            //Project Name
+            jsonText += "\"name\":\"" + projectName + "\",";
+            //Source language
+            jsonText += "\"source-language\":\"" + src + "\",";
+            //Target language
+            jsonText += "\"target-language\":\"" + trg + "\"";
+
+            jsonText += "}";
+            return jsonText;
+        }
+
+        public string GenerateUploadQuery(string projectId, string fileName, string uploadFileName, string src, string trg)
+        {
+            //Project ID
+            string jsonText = "{";
+            // The project id goes in as an unquoted JSON number; fileName is not used.
+            jsonText += "\"project\":" + projectId + ",";
+            //Upload File name
+            jsonText += "\"name\":\"" + uploadFileName + "\",";
+            //Source language
+            jsonText += "\"source-language\":\"" + src + "\",";
+            //Target language
+            jsonText += "\"target-language\":\"" + trg + "\"";
+
+            jsonText += "}";
+
+            return jsonText;
+        }
+
+        public string GenerateTranslateFileQuery(string userName)
+        {
+            string jsonText = "{";
+            //Username
+            jsonText += "\"username\":\"" + userName + "\"";
+
+            jsonText += "}";
+
+            return jsonText;
+        }
+    }
+}
