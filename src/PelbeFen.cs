@@ -117,6 +117,7 @@ namespace PelbeFen
         public override void TaskComplete()
         {
             _reportContent += "</task>"; 
+            CreateReport(_reportContent);
         }
         
         /// <summary>
@@ -473,6 +474,7 @@ namespace PelbeFen
                 request.Proxy = myProxy;
             }
             var response = (HttpWebResponse) request.GetResponse();
+            response.Close();
         }
 
         /// <summary>
@@ -589,6 +591,7 @@ namespace PelbeFen
             request.Headers.Add("Authorization", "Basic " + encoded);
             request.Method = "DELETE";
             var response = (HttpWebResponse) request.GetResponse();
+            response.Close();
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Serialization;
-using Sdl.FileTypeSupport.Framework.NativeApi;
 
 namespace PelbeFen
 {

@@ -60,6 +60,8 @@ namespace PelbeFen
             this.label6 = new System.Windows.Forms.Label();
             this.btn_SelectProject = new System.Windows.Forms.Button();
             this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
+            this.btn_SetEngines = new System.Windows.Forms.Button();
+            this.btn_Reset = new System.Windows.Forms.Button();
             this.group_Rename.SuspendLayout();
             this.groupBox_Server.SuspendLayout();
             this.groupBox_Proxy.SuspendLayout();
@@ -238,6 +240,7 @@ namespace PelbeFen
             // 
             // groupBox_Settings
             // 
+            this.groupBox_Settings.Controls.Add(this.btn_SetEngines);
             this.groupBox_Settings.Controls.Add(this.txt_Engines);
             this.groupBox_Settings.Controls.Add(this.projectGrid);
             this.groupBox_Settings.Controls.Add(this.check_DeleteProject);
@@ -264,6 +267,20 @@ namespace PelbeFen
             this.btn_SelectProject.UseVisualStyleBackColor = true;
             this.btn_SelectProject.Click += new System.EventHandler(this.btn_SelectProject_Click);
             // 
+            // btn_SetEngines
+            // 
+            resources.ApplyResources(this.btn_SetEngines, "btn_SetEngines");
+            this.btn_SetEngines.Name = "btn_SetEngines";
+            this.btn_SetEngines.UseVisualStyleBackColor = true;
+            this.btn_SetEngines.Click += new System.EventHandler(this.btn_SetEngines_Click);
+            // 
+            // btn_Reset
+            // 
+            resources.ApplyResources(this.btn_Reset, "btn_Reset");
+            this.btn_Reset.Name = "btn_Reset";
+            this.btn_Reset.UseVisualStyleBackColor = true;
+            this.btn_Reset.Click += new System.EventHandler(this.btn_Reset_Click_1);
+            // 
             // openFileDialog
             // 
             this.openFileDialog.FileName = "openFileDialog1";
@@ -276,6 +293,7 @@ namespace PelbeFen
             this.Controls.Add(this.groupBox_Proxy);
             this.Controls.Add(this.btn_SelectProject);
             this.Controls.Add(this.btnExpander);
+            this.Controls.Add(this.btn_Reset);
             this.Controls.Add(this.txt_ProjFile);
             this.Controls.Add(this.groupBox_Settings);
             this.Controls.Add(this.groupBox_Server);
@@ -329,5 +347,7 @@ namespace PelbeFen
         private System.Windows.Forms.Label label6;
         private System.Windows.Forms.Button btn_SelectProject;
         private System.Windows.Forms.OpenFileDialog openFileDialog;
+        private System.Windows.Forms.Button btn_SetEngines;
+        private System.Windows.Forms.Button btn_Reset;
     }
 }

@@ -13,7 +13,7 @@ namespace PelbeFen
         public TortaliaTaskSettings Settings { get; set; }
         private bool Expanded = true;
         private TortaliaSettings _settings = new TortaliaSettings();
-        private PelbeFen.Settings _settingsFile = new PelbeFen.Settings();
+        private global::PelbeFen.Settings _settingsFile = new global::PelbeFen.Settings();
 
         /// <summary>
         /// Builds the designer controls; the grid columns and the edit hook are added later in the
