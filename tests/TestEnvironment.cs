@@ -7,7 +7,6 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using PelbeFen;
 using Sdl.ProjectAutomation.FileBased;
 using Xunit;
 

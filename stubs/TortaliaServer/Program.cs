@@ -16,6 +16,7 @@ static class Program
 {
     private const string XliffNamespace = "urn:oasis:names:tc:xliff:document:1.2";
     private const string SdlNamespace = "http://sdl.com/FileTypes/SdlXliff/1.0";
+    private const string NotFound = "{\"success\":false,\"error\":\"not found\"}";
 
     private static JObject _data;
     private static readonly Dictionary<string, JObject> Projects = new Dictionary<string, JObject>();
@@ -98,7 +99,7 @@ static class Program
         }
         if (id == null || parts[0] != "translation-files" || !Files.ContainsKey(id))
         {
-            Reply(response, 404, "{\"success\":false,\"error\":\"not found\"}");
+            Reply(response, 404, NotFound);
             return;
         }
         switch (route)
@@ -118,7 +119,7 @@ static class Program
                 Reply(response, 200, Contents[id], "text/xml");
                 return;
         }
-        Reply(response, 404, "{\"success\":false,\"error\":\"not found\"}");
+        Reply(response, 404, NotFound);
     }
 
     private static bool IsAccount(string authorization)
