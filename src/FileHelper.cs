@@ -31,6 +31,7 @@ namespace PelbeFen
             //validating that this is a proper sdlxliff document
             XmlElement xliffRoot = sdlDoc.DocumentElement;
             XmlNode fileNode = xliffRoot.SelectSingleNode("x:file", nsmgr);
+            if (fileNode == null) return false;
             // Takes the second child node of the file element as the body, so a file whose header
             // is missing or preceded by other nodes lands on a different node here.
             XmlNode bodyNode = fileNode.ChildNodes[1];
@@ -46,11 +47,8 @@ namespace PelbeFen
                 if (group.SelectSingleNode("x:trans-unit/sdl:seg-defs", nsmgr)==null) continue;
                 if (bHasTranlatableSegs == true) break;
 
-                XmlNode tu = group.SelectSingleNode("x:trans-unit", nsmgr);
-                XmlNode segDefs = tu.SelectSingleNode("sdl:seg-defs", nsmgr);//first transunit sdl child
-                if (segDefs==null) continue;
-
-                XmlNodeList listSeg = segDefs.SelectNodes("sdl:seg", nsmgr);
+                // The segments of every trans-unit in the group, not only of the first one.
+                XmlNodeList listSeg = group.SelectNodes("x:trans-unit/sdl:seg-defs/sdl:seg", nsmgr);
 
                 if (listSeg==null) return false;
 

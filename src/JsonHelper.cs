@@ -1,3 +1,4 @@
+using Newtonsoft.Json;
 using PelbeFen;
 
 namespace PelbeFen {
@@ -16,8 +17,8 @@ namespace PelbeFen {
             // written as a JSON string.
             engineStock = int.TryParse(Engine, out p);
 
-            // The JSON is built by hand; no value is escaped, so a quote or backslash in any
-            // argument makes the text invalid.
+            // The JSON is built by hand; only the project name is escaped, so a quote or backslash
+            // in any other argument makes the text invalid.
             string jsonText = "{";
             //Engine id
             if (engineStock)
@@ -29,7 +30,7 @@ namespace PelbeFen {
             jsonText += "\"group\":" + Group + ",";
 
             //Project Name
-            jsonText += "\"name\":\"" + projectName + "\",";
+            jsonText += "\"name\":" + JsonConvert.ToString(projectName) + ",";
             //Source language
             jsonText += "\"source-language\":\"" + src + "\",";
             //Target language
@@ -46,7 +47,7 @@ namespace PelbeFen {
             // The project id goes in as an unquoted JSON number; fileName is not used.
             jsonText += "\"project\":" + projectId + ",";
             //Upload File name
-            jsonText += "\"name\":\"" + uploadFileName + "\",";
+            jsonText += "\"name\":" + JsonConvert.ToString(uploadFileName) + ",";
             //Source language
             jsonText += "\"source-language\":\"" + src + "\",";
             //Target language

@@ -142,7 +142,8 @@ namespace PelbeFen
             {
                 langs.Add(taskFile.Language.IsoAbbreviation.ToLower());
                 // Dictionary.Add throws if the same local path appears twice among the task files.
-                files.Add(taskFile.LocalFilePath, taskFile.Language.IsoAbbreviation.ToLower());
+                // Files are keyed by the service's code, es-mx for es-419, as the engine mapping is.
+                files.Add(taskFile.LocalFilePath, taskFile.Language.IsoAbbreviation.ToLower().Replace("es-419", "es-mx"));
             }
 
            groupId = GetGroupId();
@@ -151,9 +152,8 @@ namespace PelbeFen
             foreach (string s in engLang)
             {
                 string targetLanguage = s;
-                // Latin American Spanish is sent to the service as "es-mx"; only the engine lookup
-                // and the project name use the mapped value, while file matching and uploads keep
-                // the original code.
+                // Latin American Spanish is sent to the service as "es-mx"; the settings page
+                // already writes that code into the engine mapping.
                 if (targetLanguage == "es-419") targetLanguage = "es-mx";
                 _logFile.WriteLine(GetDate()+";Processing target language: " + targetLanguage);
                 // Cancel only sets a flag, so a cancelled run stops at the next language, not
@@ -318,7 +318,7 @@ namespace PelbeFen
                 throw new Exception("Probable cause: invalid engine id");
             }
             Stream receiveStream = response.GetResponseStream();
-            StreamReader readStream = new StreamReader(receiveStream, Encoding.Default);
+            StreamReader readStream = new StreamReader(receiveStream, Encoding.UTF8);
             string strResponse = readStream.ReadToEnd();
             _logFile.WriteLine(GetDate()+";Project creation response: " + strResponse);
             receiveStream.Close();
@@ -505,7 +505,7 @@ namespace PelbeFen
                 using (Stream responseStream = response.GetResponseStream())
                 {
                     if (responseStream != null)
-                        using (StreamReader reader = new StreamReader(responseStream, Encoding.Default))
+                        using (StreamReader reader = new StreamReader(responseStream, Encoding.UTF8))
                         {
                             str = reader.ReadToEnd();
                             _logFile.WriteLine(GetDate()+";Wait for file response: " + str);

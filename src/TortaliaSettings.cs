@@ -20,7 +20,7 @@ namespace PelbeFen
             // the next lines join the API path the same way in both cases.
             if (baseUrl.EndsWith("/") == false) baseUrl += "/";
             baseUrl = baseUrl + apiVersion + "/" + pathExtension;
-            baseUrl = baseUrl.Replace("//api", "/api");
+            baseUrl = baseUrl.Replace("/" + apiVersion, apiVersion);
             var request = (HttpWebRequest)WebRequest.Create(baseUrl);
             // Basic authentication uses the user name and API key joined by a colon and Base64
             // encoded; ASCII encoding means non-ASCII characters in either value are not sent as
@@ -54,7 +54,7 @@ namespace PelbeFen
                     if (dataStream != null)
                     {
                         // Read the content.
-                        using (var reader = new StreamReader(dataStream, Encoding.Default))
+                        using (var reader = new StreamReader(dataStream, Encoding.UTF8))
                         {
                             responseString = reader.ReadToEnd();
                         }
@@ -127,9 +127,8 @@ namespace PelbeFen
         }
 
         /// <summary>
-        /// Returns the id of the first group whose name matches without regard to case. If none
-        /// matches, the id of the last element read is returned, not an empty string, so a miss
-        /// cannot be told from a hit.
+        /// Returns the id of the first group whose name matches without regard to case, or an empty
+        /// string if none matches.
         /// </summary>
         public string GetGroupId(string jsonString, string groupName)
         {
@@ -149,14 +148,15 @@ namespace PelbeFen
                     // read; "id" may come before or after "name" in the object.
                     if (name.ToLower() == groupName.ToLower()) groupFound = true;
                 }
-                if (groupFound) break;
+                if (groupFound) return groupId;
             }
-            return groupId;
+            return string.Empty;
         }
 
         /// <summary>
-        /// Unlike GetGroupId, this returns null when no engine name matches, because engineFoundOk
-        /// is only set on a real match. The groupId argument is not used in the search.
+        /// Unlike GetGroupId, which gives an empty string, this returns null when no engine name
+        /// matches, because engineFoundOk is only set on a real match. The groupId argument is not
+        /// used in the search.
         /// </summary>
         public string GetEngineId(string jsonString, string engineName, string groupId)
         {

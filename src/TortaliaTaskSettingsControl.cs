@@ -350,8 +350,8 @@ namespace PelbeFen
             openFileDialog.Title = "Select SDL Trados Studio project (*.sdlproj) file";
             openFileDialog.FileName = "";
             openFileDialog.Filter = "SDL Trados Studio Project Files (*.sdlproj)|*.sdlproj";
-            openFileDialog.ShowDialog();
-            // A cancelled dialog leaves FileName empty, so this also disables the groups.
+            // A cancelled dialog leaves the chosen project and the groups as they were.
+            if (openFileDialog.ShowDialog() != DialogResult.OK) return;
             if (File.Exists(openFileDialog.FileName))
             {
                 txt_ProjFile.Text = openFileDialog.FileName;

@@ -1,5 +1,8 @@
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -52,6 +55,35 @@ namespace PelbeFen.Tests
             file.GetSettings();
             Assert.Equal(new[] { _env.Url, "jane.doe", "demo-key" }, new[] { file.settingBaseUrl, file.settingUserName, file.settingApiKey });
             Assert.Equal(new[] { "Legal", "Marketing" }, Find<ComboBox>(page, "combo_Group").Items.Cast<string>());
+        }
+
+        [Fact]
+        public void ConnectAsksAServerWhoseNameBeginsWithApi()
+        {
+            TcpListener proxy = new TcpListener(IPAddress.Loopback, 0);
+            proxy.Start();
+            string requestLine = null;
+            Thread answer = new Thread(() =>
+            {
+                using (TcpClient client = proxy.AcceptTcpClient())
+                {
+                    StreamReader request = new StreamReader(client.GetStream());
+                    requestLine = request.ReadLine();
+                    while (request.ReadLine() != "") { }
+                    byte[] reply = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 2\r\n\r\n[]");
+                    client.GetStream().Write(reply, 0, reply.Length);
+                }
+            }) { IsBackground = true };
+            answer.Start();
+            WriteSettingsFile("http://api.example/", "jane.doe", "demo-key", "0");
+            Control page = _env.OpenPage(new TortaliaTaskSettings());
+            Find<CheckBox>(page, "check_UseProxy").Checked = true;
+            Find<TextBox>(page, "txt_ProxyServer").Text = "http://" + proxy.LocalEndpoint + "/";
+            Find<Button>(page, "btnConnect").PerformClick();
+            answer.Join();
+            proxy.Stop();
+
+            Assert.Equal("GET http://api.example/api/v2.1/groups HTTP/1.1", requestLine);
         }
 
         private Control ConnectedPage(TortaliaTaskSettings settings)
@@ -163,6 +195,19 @@ namespace PelbeFen.Tests
             }
             Assert.Equal("Merci.", Segment(_env.TargetFile("fr-FR"), "3")["target"].InnerText);
             Assert.Equal(!deleteProject, _env.ProjectExists(task.projectId));
+        }
+
+        [Fact]
+        public void LatinAmericanSpanishFilesGoWithTheEsMxEngine()
+        {
+            File.WriteAllText(_env.ProjectPath, File.ReadAllText(_env.ProjectPath).Replace("de-DE", "es-419"));
+            Directory.Move(Path.GetDirectoryName(_env.TargetFile("de-DE")), Path.GetDirectoryName(_env.TargetFile("es-419")));
+            TortaliaTaskSettings settings = TaskSettings(true);
+            settings.LanguagesEngines = "es-mx=Generic EN-DE ID:31";
+            string report = new PelbeFen().Run(_env.Project, _env.Project.GetTargetLanguageFiles(), settings);
+
+            Assert.Contains("<file language='es-mx'>" + _env.TargetFile("es-419") + "</file>", report);
+            Assert.Equal("Welcome to our shop.", Segment(_env.TargetFile("es-419"), "1")["target"].InnerText);
         }
 
         [Fact]

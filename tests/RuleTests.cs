@@ -21,6 +21,7 @@ namespace PelbeFen.Tests
         [InlineData("<group>" + Locked + "</group><group>" + Confirmed + "</group>", false)]
         [InlineData("<group><trans-unit id='1'/></group>", false)]
         [InlineData("<group><trans-unit id='1'/></group>" + Locked + Open, true)]
+        [InlineData("<group><trans-unit id='1'/>" + Locked + Open + "</group>", true)]
         [InlineData("<group>" + Open, false)]
         public void OnlyFilesWithAnOpenSegmentAreSent(string body, bool sent)
         {
