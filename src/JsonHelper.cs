@@ -5,7 +5,7 @@ namespace PelbeFen {
     class JsonHelper
     {
         FileHelper _fileHelper = new FileHelper();
-        TortaliaHelper _gHelper = new TortaliaHelper();
+        TortaliaHelper _tortaliaHelper = new TortaliaHelper();
         TortaliaSettings _settings = new TortaliaSettings();
 
         public string GenerateProjectCreationQuery(string projectName, string src, string trg, string Engine, string Group)

@@ -40,7 +40,7 @@ namespace PelbeFen
         private List<string> uploadedId = new List<string>();
         private List<string> uploadedFileName = new List<string>();
         private JsonHelper _jsonHelper = new JsonHelper();
-        private readonly TortaliaHelper _gHelper = new TortaliaHelper();
+        private readonly TortaliaHelper _tortaliaHelper = new TortaliaHelper();
         private WebProxy myProxy = new WebProxy();
         private FileIterator _fileIt = new FileIterator();
         private FileHelper _fileHelper = new FileHelper();
@@ -133,7 +133,7 @@ namespace PelbeFen
             if (!ValidateSettings()) return;
             _logFile.WriteLine();
             _logFile.WriteLine(GetDate()+";" + Project.GetProjectInfo().Name);
-            baseUrl = _gHelper.GetServerUrl(_settingsFile.settingBaseUrl, apiVersion);
+            baseUrl = _tortaliaHelper.GetServerUrl(_settingsFile.settingBaseUrl, apiVersion);
 
             Dictionary<string, string> files = new Dictionary<string, string>(); //store path to files and their languages
 
@@ -164,7 +164,7 @@ namespace PelbeFen
                 }
                 uploadedId.Clear();
                 uploadedFileName.Clear();
-                string engine = _gHelper.GetEngineName(_settings.LanguagesEngines, targetLanguage);
+                string engine = _tortaliaHelper.GetEngineName(_settings.LanguagesEngines, targetLanguage);
                 _logFile.WriteLine(GetDate()+";Getting engine: " + engine);
 
                 // A language listed with a blank engine is skipped without creating a project.

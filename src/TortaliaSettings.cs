@@ -10,7 +10,7 @@ namespace PelbeFen
 {
     class TortaliaSettings
     {
-        private TortaliaHelper _gHelper = new TortaliaHelper();
+        private TortaliaHelper _tortaliaHelper = new TortaliaHelper();
 
         private string apiVersion = "/api/v2.1";
 
