@@ -82,9 +82,9 @@ namespace PelbeFen
         {
             frmList.Items.Clear();
             string firstGroupName = string.Empty;
-            JArray genz = JArray.Parse(jsonString);
+            JArray jsonArray = JArray.Parse(jsonString);
             int i = 0;
-            foreach (JToken child in genz)
+            foreach (JToken child in jsonArray)
             {
                 JObject jObject = JObject.Parse(child.ToString());
                 foreach (var jToken in jObject)
@@ -102,9 +102,9 @@ namespace PelbeFen
 
         private void PopulateEnginesList(string jsonString, string groupId)
         {
-            JArray genz = JArray.Parse(jsonString);
+            JArray jsonArray = JArray.Parse(jsonString);
 
-            foreach (JToken child in genz)
+            foreach (JToken child in jsonArray)
             {
                 JObject jObject = JObject.Parse(child.ToString());
                 string name = "";
@@ -133,8 +133,8 @@ namespace PelbeFen
         public string GetGroupId(string jsonString, string groupName)
         {
             string groupId = string.Empty;
-            JArray genz = JArray.Parse(jsonString);
-            foreach (JToken child in genz)
+            JArray jsonArray = JArray.Parse(jsonString);
+            foreach (JToken child in jsonArray)
             {
                 bool groupFound = false;
                 JObject jObject = JObject.Parse(child.ToString());
@@ -162,8 +162,8 @@ namespace PelbeFen
         {
             string engineId = string.Empty;
             bool engineFoundOk = false;
-            JArray genz = JArray.Parse(jsonString);
-            foreach (JToken child in genz)
+            JArray jsonArray = JArray.Parse(jsonString);
+            foreach (JToken child in jsonArray)
             {
                 bool engineFound = false;
                 JObject jObject = JObject.Parse(child.ToString());
@@ -194,8 +194,8 @@ namespace PelbeFen
         {
             List<String> englist = new List<string>();
             englist.Add("");
-            JArray genz = JArray.Parse(jsonString);
-            foreach (JToken child in genz)
+            JArray jsonArray = JArray.Parse(jsonString);
+            foreach (JToken child in jsonArray)
             {
                 JObject jObject = JObject.Parse(child.ToString());
                 string id = "";
@@ -230,8 +230,8 @@ namespace PelbeFen
         {
             List<String> englist = new List<string>();
             englist.Add("");
-            JArray genz = JArray.Parse(jsonString);
-            foreach (JToken child in genz)
+            JArray jsonArray = JArray.Parse(jsonString);
+            foreach (JToken child in jsonArray)
             {
                 JObject jObject = JObject.Parse(child.ToString());
                 string id = "";
