@@ -6,7 +6,7 @@ namespace PelbeFen {
     {
         FileHelper _fileHelper = new FileHelper();
         TortaliaHelper _tortaliaHelper = new TortaliaHelper();
-        TortaliaSettings _settings = new TortaliaSettings();
+        TortaliaSettings _tortaliaSettings = new TortaliaSettings();
 
         public string GenerateProjectCreationQuery(string projectName, string src, string trg, string Engine, string Group)
         {

@@ -12,7 +12,7 @@ namespace PelbeFen
     {
         public TortaliaTaskSettings Settings { get; set; }
         private bool Expanded = true;
-        private TortaliaSettings _settings = new TortaliaSettings();
+        private TortaliaSettings _tortaliaSettings = new TortaliaSettings();
         private global::PelbeFen.Settings _settingsFile = new global::PelbeFen.Settings();
 
         /// <summary>
@@ -191,10 +191,10 @@ namespace PelbeFen
             _settingsFile.WriteSettings(txt_ServerUrl.Text, txt_ApiKey.Text, txt_UserName.Text, check_UseProxy.Checked.ToString(), txt_ProxyServer.Text, txt_ProxyUserName.Text, txt_ProxyPassword.Text);
 
             //Get a list of groups
-            string target_text = _settings.GetJson(txt_ServerUrl.Text, txt_ApiKey.Text, txt_UserName.Text, "groups", check_UseProxy.Checked, txt_ProxyServer.Text, txt_ProxyUserName.Text, txt_ProxyPassword.Text);
+            string target_text = _tortaliaSettings.GetJson(txt_ServerUrl.Text, txt_ApiKey.Text, txt_UserName.Text, "groups", check_UseProxy.Checked, txt_ProxyServer.Text, txt_ProxyUserName.Text, txt_ProxyPassword.Text);
             // The settings file is written before the groups request, so the credentials are saved
             // even if that request fails.
-            _settings.PopulateGroupsList(target_text, combo_Group);
+            _tortaliaSettings.PopulateGroupsList(target_text, combo_Group);
         }
 
         /// <summary>
@@ -229,10 +229,10 @@ namespace PelbeFen
                 DataGridViewComboBoxCell dt_cmbCell = new DataGridViewComboBoxCell();
 
                 //Get the engines with this source/target language combination
-                target_text = _settings.GetJson(txt_ServerUrl.Text, txt_ApiKey.Text, txt_UserName.Text, $"engines?source={source_lang.Substring(0,2)}&target={target_lang.Substring(0, 2)}", check_UseProxy.Checked, txt_ProxyServer.Text, txt_ProxyUserName.Text, txt_ProxyPassword.Text);
+                target_text = _tortaliaSettings.GetJson(txt_ServerUrl.Text, txt_ApiKey.Text, txt_UserName.Text, $"engines?source={source_lang.Substring(0,2)}&target={target_lang.Substring(0, 2)}", check_UseProxy.Checked, txt_ProxyServer.Text, txt_ProxyUserName.Text, txt_ProxyPassword.Text);
 
                 //Set the engines to combobox
-                dt_cmbCell.DataSource = _settings.GetStockEngines(target_text, groupId);
+                dt_cmbCell.DataSource = _tortaliaSettings.GetStockEngines(target_text, groupId);
 
                 //Populate column 1 and 2
                 projectGrid.Rows.Add();
@@ -293,10 +293,10 @@ namespace PelbeFen
             txt_Engines.Text = "";
 
             //Retrieve all the groups and get the id for the selected group
-            string groups_text = _settings.GetJson(txt_ServerUrl.Text, txt_ApiKey.Text, txt_UserName.Text, "groups", check_UseProxy.Checked, txt_ProxyServer.Text, txt_ProxyUserName.Text, txt_ProxyPassword.Text);
+            string groups_text = _tortaliaSettings.GetJson(txt_ServerUrl.Text, txt_ApiKey.Text, txt_UserName.Text, "groups", check_UseProxy.Checked, txt_ProxyServer.Text, txt_ProxyUserName.Text, txt_ProxyPassword.Text);
             // The group list is fetched again because the combo holds only names; the id is looked
             // up by the shown text.
-            string group_id = _settings.GetGroupId(groups_text, combo_Group.Text);
+            string group_id = _tortaliaSettings.GetGroupId(groups_text, combo_Group.Text);
             PopulateLanguages(group_id);
         }
 
