@@ -191,10 +191,10 @@ namespace PelbeFen
             _settingsFile.WriteSettings(txt_ServerUrl.Text, txt_ApiKey.Text, txt_UserName.Text, check_UseProxy.Checked.ToString(), txt_ProxyServer.Text, txt_ProxyUserName.Text, txt_ProxyPassword.Text);
 
             //Get a list of groups
-            string target_text = _tortaliaSettings.GetJson(txt_ServerUrl.Text, txt_ApiKey.Text, txt_UserName.Text, "groups", check_UseProxy.Checked, txt_ProxyServer.Text, txt_ProxyUserName.Text, txt_ProxyPassword.Text);
+            string groups_text = _tortaliaSettings.GetJson(txt_ServerUrl.Text, txt_ApiKey.Text, txt_UserName.Text, "groups", check_UseProxy.Checked, txt_ProxyServer.Text, txt_ProxyUserName.Text, txt_ProxyPassword.Text);
             // The settings file is written before the groups request, so the credentials are saved
             // even if that request fails.
-            _tortaliaSettings.PopulateGroupsList(target_text, combo_Group);
+            _tortaliaSettings.PopulateGroupsList(groups_text, combo_Group);
         }
 
         /// <summary>
