@@ -299,7 +299,7 @@ namespace PelbeFen
             this.Controls.Add(this.groupBox_Server);
             this.Controls.Add(this.group_Rename);
             this.Name = "TortaliaTaskSettingsControl";
-            this.Load += new System.EventHandler(this.RenameTaskSettingsControl_Load);
+            this.Load += new System.EventHandler(this.TortaliaTaskSettingsControl_Load);
             this.group_Rename.ResumeLayout(false);
             this.group_Rename.PerformLayout();
             this.groupBox_Server.ResumeLayout(false);

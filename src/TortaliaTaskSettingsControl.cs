@@ -109,7 +109,7 @@ namespace PelbeFen
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void RenameTaskSettingsControl_Load(object sender, EventArgs e)
+        private void TortaliaTaskSettingsControl_Load(object sender, EventArgs e)
         {
             //Read the API Key from settings
             _settingsFile.GetSettings();
