@@ -12,7 +12,6 @@ using Sdl.FileTypeSupport.Framework.IntegrationApi;
 using Sdl.ProjectAutomation.AutomaticTasks;
 using Sdl.ProjectAutomation.Core;
 
-using System.Threading;
 namespace PelbeFen
 {
     /// <summary>
@@ -547,7 +546,6 @@ namespace PelbeFen
             }
             using (var response = (HttpWebResponse) request.GetResponse())
             {
-                string str = string.Empty;
                 if (response.StatusCode != HttpStatusCode.OK)
                 {
                     string statement = string.Format(PluginResources.MsgRequestDownloadFailed, response.StatusCode);
@@ -577,8 +575,8 @@ namespace PelbeFen
         public void DeleteProject()
         {
             string url = baseUrl + "projects/" + projectId;
-            HttpWebRequest request = (HttpWebRequest) WebRequest.Create(baseUrl + "projects/" + projectId);
-            _logFile.WriteLine(GetDate()+";Delete project Url: "+baseUrl + "projects/" + projectId);
+            HttpWebRequest request = (HttpWebRequest) WebRequest.Create(url);
+            _logFile.WriteLine(GetDate()+";Delete project Url: " + url);
             if (Convert.ToBoolean(_settingsFile.settingUseProxy))
             {
                 MyProxyHostString = _settingsFile.settingProxyServer;
