@@ -8,9 +8,6 @@ namespace PelbeFen
     /// </summary>
     internal class FileHelper
     {
-        private XmlDocument sdlDoc = new XmlDocument();
-        private XmlNamespaceManager nsmgr;
-
         public bool IsValidSdlXliffFile(string fileName)
         {
             XmlDocument sdlDoc = new XmlDocument();
@@ -22,8 +19,7 @@ namespace PelbeFen
             {
                 return false;
             }
-            XmlNamespaceManager nsmgr;
-            nsmgr = new XmlNamespaceManager(sdlDoc.NameTable);
+            XmlNamespaceManager nsmgr = new XmlNamespaceManager(sdlDoc.NameTable);
             nsmgr.AddNamespace("sdl", @"http://sdl.com/FileTypes/SdlXliff/1.0");
             nsmgr.AddNamespace("x", @"urn:oasis:names:tc:xliff:document:1.2");
            
@@ -37,7 +33,7 @@ namespace PelbeFen
             XmlNode bodyNode = fileNode.ChildNodes[1];
 
 
-            bool bHasTranlatableSegs = false;
+            bool bHasTranslatableSegs = false;
 
             XmlNodeList listGroup = bodyNode.SelectNodes("x:group", nsmgr);
             foreach (XmlNode group in listGroup)
@@ -45,7 +41,7 @@ namespace PelbeFen
                 // Groups without segment definitions are skipped before the early-exit check, so
                 // the break only happens at the next group that has them.
                 if (group.SelectSingleNode("x:trans-unit/sdl:seg-defs", nsmgr)==null) continue;
-                if (bHasTranlatableSegs == true) break;
+                if (bHasTranslatableSegs == true) break;
 
                 // The segments of every trans-unit in the group, not only of the first one.
                 XmlNodeList listSeg = group.SelectNodes("x:trans-unit/sdl:seg-defs/sdl:seg", nsmgr);
@@ -59,7 +55,7 @@ namespace PelbeFen
                     if (seg.Attributes["locked"]==null&& 
                         seg.Attributes["conf"] == null)
                     {
-                        bHasTranlatableSegs = true;
+                        bHasTranslatableSegs = true;
                     }
                 }
 
@@ -83,12 +79,12 @@ namespace PelbeFen
                     if (seg.Attributes["locked"] == null &&
                         seg.Attributes["conf"] == null)
                     {
-                        bHasTranlatableSegs = true;
+                        bHasTranslatableSegs = true;
                     }
                 }
             }
             
-            return bHasTranlatableSegs;
+            return bHasTranslatableSegs;
 
         }
     }
