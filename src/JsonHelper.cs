@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using PelbeFen;
 
 namespace PelbeFen {
     class JsonHelper
